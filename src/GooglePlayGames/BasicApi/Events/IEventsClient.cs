@@ -1,0 +1,26 @@
+using System;
+using System.Collections.Generic;
+
+namespace GooglePlayGames.BasicApi.Events
+{
+    public enum EventVisibility
+    {
+        Hidden = 1,
+        Revealed = 2
+    }
+
+    /// <summary>
+    /// Fetches and increments Play Games events.
+    /// </summary>
+    public interface IEventsClient
+    {
+        void FetchAllEvents(DataSource source, Action<ResponseStatus, List<IEvent>> callback);
+
+        void FetchEvent(DataSource source, string eventId, Action<ResponseStatus, IEvent> callback);
+
+        /// <summary>
+        /// The step count is unsigned, so negative increments cannot be expressed.
+        /// </summary>
+        void IncrementEvent(string eventId, uint stepsToIncrement);
+    }
+}
