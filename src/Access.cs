@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-public class Access : SingletonMono<Access>
+public class Access : SingletonMono_Destroyable<Access>
 {
     #region Fields
     public const string PATH_RESOURCE_JSON = "Json/";

@@ -11,7 +11,7 @@ public class HP : MonoBehaviour
     /// Fills the first count images and empties the rest. A count above Length fills all, and zero
     /// or below empties all.
     /// </summary>
-    public void RenewalHP(int count, Method.FunctionCoroutine corutineCallback)
+    public void RenewalHP(int count, Method.FunctionCoroutine corutineCallback = null)
     {
         for (int i = 0, _ie = images.Length; i < _ie; ++i)
         {

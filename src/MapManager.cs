@@ -78,7 +78,7 @@ public class MapManager : SingletonMono_Destroyable<MapManager>
             if(curPlayCount >= maxPlayCount)
             {
                 curPlayCount = 0;
-                UnityAdsExample.ShowAd();
+                UnityAdsExample_1.ShowAd();
             }
 
         }

@@ -2,12 +2,14 @@ using UnityEngine;
 
 public class PopupContinue : BasePopup
 {
+    public UnityAdsExample_1 unityAds;
+
 	/// <summary>
-	/// Does nothing, so only No closes this pop-up.
+	/// Offers the rewarded ad, whose finished result restores lives and moves and closes this pop-up.
 	/// </summary>
 	public void OnYesClick()
     {
-        
+        unityAds.ShowRewardedAd();
     }
 
     public void OnNoClick()

@@ -7,7 +7,7 @@ using DG.Tweening;
 /// Grid map editor that also enumerates obstacle layouts from a text file and keeps those where
 /// some start cell can cover every open cell in one path.
 /// </summary>
-public class UIMapEditor : SingletonMono<UIMapEditor>
+public class UIMapEditor : SingletonMono_Destroyable<UIMapEditor>
 {
     public string name;
     public int width;

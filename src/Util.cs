@@ -20,7 +20,7 @@ public class Util
 
         return _vec2;
     }
-    public static Vector3 GetVector3(float x, float y, float z)
+    public static Vector3 GetVector3(float x, float y, float z = 0f)
     {
         _vec3.x = x;
         _vec3.y = y;
