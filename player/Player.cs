@@ -119,9 +119,11 @@ public static class Player
         var popups = PopupManager.Instance;
         var open = new BasePopup[] { popups.popup_option, popups.popup_continue, popups.popup_review, popups.popup_success }.Where(p => p.gameObject.activeSelf);
         text.AppendLine("popup: " + (open.Any() ? string.Join(", ", open.Select(p => p.name)) : "none"));
-        text.AppendLine("sound icon: " + (ui.sprite_Sound.sprite != null ? ui.sprite_Sound.sprite.name : "none"));
+        text.AppendLine("sound icon: " + Icon(ui.sprite_Sound) + (popups.popup_option.gameObject.activeSelf ? ", option popup's " + Icon(popups.popup_option.sprite_Sound) : ""));
         return text.ToString();
     }
+
+    static string Icon(Image image) { return image.sprite != null ? image.sprite.name : "none"; }
 
     static float sqrMagnitude(this Vector3 v) { return v.x * v.x + v.y * v.y + v.z * v.z; }
 
