@@ -14,9 +14,13 @@ public class UIBlockEditor : MonoBehaviour
 
     public void OnEnter(BlockData blockData)
     {
+        this.blockData = blockData;
+        GetComponent<Image>().color = blockData.GetBlockColor();
     }
 
     public void OnBlockClick()
     {
+        blockData.blockType = SingletonMono_Destroyable<UIMapEditor>.Instance.curBlockType;
+        OnEnter(blockData);
     }
 }

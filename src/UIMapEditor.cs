@@ -103,7 +103,7 @@ public class UIMapEditor : SingletonMono_Destroyable<UIMapEditor>
 	public void OnLoadClick()
     {
         // Reads the map named by the current name field, so set the name before loading.
-        string jstr = DataHelper.readStringFromFile("MapInfo/" + name + ".json.txt");
+        string jstr = DataHelper.readStringFromFile(DataHelper.pathForDocumentsFile("MapInfo/" + name + ".json.txt"));
         Debug.Log(jstr);
         GameData_Map gameDataMap = JsonHelper.Deserialize<GameData_Map>(jstr);
 
@@ -117,11 +117,21 @@ public class UIMapEditor : SingletonMono_Destroyable<UIMapEditor>
         width = gameDataMap.width;
         height = gameDataMap.height;
 
+        // The map text is x-major, so index i is cell (i / height, i % height).
+        blockDataList.Clear();
+        for (int i = 0; i < gameDataMap.mapList[0].Length; ++i)
+        {
+            BlockData blockData = new BlockData();
+            blockData.Init(gameDataMap.mapList[0][i], i / height, i % height);
+            blockDataList.Add(blockData);
+        }
+
         LoadBlock();
     }
 
     /// <summary>
-    /// Builds the map header only; nothing here is written to disk.
+    /// Writes the map, its painted cells as one map text, to the file OnLoadClick reads, and keeps
+    /// its name and size for Start.
     /// </summary>
     public void OnSaveClick()
     {
@@ -130,6 +140,15 @@ public class UIMapEditor : SingletonMono_Destroyable<UIMapEditor>
         gameDataMap.name = name;
         gameDataMap.width = width;
         gameDataMap.height = height;
+        // IsSuccess copies the painted cells into blockCheckList, which GetMapText reads.
+        IsSuccess();
+        gameDataMap.mapList.Add(GetMapText());
+        DataHelper.writeStringToFile(JsonHelper.Serialize(gameDataMap, true), "MapInfo/" + name + ".json.txt");
+
+        PlayerPrefs.SetString("fileName_key", name);
+        PlayerPrefs.SetInt("width_key", width);
+        PlayerPrefs.SetInt("height_key", height);
+        PlayerPrefs.SetInt("count_key", count);
     }
 
     public void SpawnBlock()
@@ -145,6 +164,10 @@ public class UIMapEditor : SingletonMono_Destroyable<UIMapEditor>
 
                 if (trans != null)
                 {
+                    BlockData blockData = new BlockData();
+                    blockData.Init('N', x, y);
+                    blockDataList.Add(blockData);
+                    trans.GetComponent<UIBlockEditor>().OnEnter(blockData);
                 }
 
             }
@@ -157,6 +180,7 @@ public class UIMapEditor : SingletonMono_Destroyable<UIMapEditor>
 
         foreach (BlockData blockData in blockDataList)
         {
+            _spawnPooll.Spawn("BlockEditor", Vector3.zero, Quaternion.identity).GetComponent<UIBlockEditor>().OnEnter(blockData);
         }
     }
 
