@@ -85,7 +85,8 @@ public static class Player
         }
         var parameters = method.GetParameters();
         object[] values = parameters.Select((p, i) => i < args.Length ? Convert.ChangeType(args[i], p.ParameterType, CultureInfo.InvariantCulture) : Type.Missing).ToArray();
-        method.Invoke(target, values);
+        object result = method.Invoke(target, values);
+        if (result != null) Debug.Log(handler + ": " + result);
     }
 
     /// <summary>What the screen shows: the labels, the HP fill, the board or the editor's tiles, the open popup and the sound icon.</summary>
