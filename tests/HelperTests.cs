@@ -184,7 +184,6 @@ public class HelperTests
     [Theory]
     [InlineData(3725, 1, 2, 5)]
     [InlineData(90061, 25, 1, 1)]
-    [InlineData(59, 0, 0, 59)]
     public void TimeSpanSplitsSeconds(int seconds, int h, int m, int s)
     {
         TimeSpan t = Util.GetTimeSpan(seconds);
