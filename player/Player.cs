@@ -114,7 +114,7 @@ public static class Player
         {
             var block = blocks.FirstOrDefault(b => b.blockData.x == x && b.blockData.y == y);
             if (block == null) return ' ';
-            if (ui.curCharacter && ui.curCharacter.gameObject.activeSelf && (ui.curCharacter.transform.position - block.transform.position).sqrMagnitude() < 1f) return 'H';
+            if (ui.curCharacter && ui.curCharacter.gameObject.activeSelf && (ui.curCharacter.transform.position - block.transform.position).sqrMagnitude < 1f) return 'H';
             return Letter(block.image.color, 'N', 'O', 'S', 'S');
         });
         var popups = PopupManager.Instance;
@@ -125,8 +125,6 @@ public static class Player
     }
 
     static string Icon(Image image) { return image.sprite != null ? image.sprite.name : "none"; }
-
-    static float sqrMagnitude(this Vector3 v) { return v.x * v.x + v.y * v.y + v.z * v.z; }
 
     static void Grid(StringBuilder text, System.Collections.Generic.IEnumerable<int> xs, System.Collections.Generic.IEnumerable<int> ys, Func<int, int, char> cell)
     {

@@ -32,7 +32,7 @@ namespace UnityEngine
         public static bool operator !=(Vector3 a, Vector3 b) { return !(a == b); }
         public override bool Equals(object o) { return o is Vector3 && this == (Vector3)o; }
         public override int GetHashCode() { return x.GetHashCode() ^ y.GetHashCode() ^ z.GetHashCode(); }
-        internal float sqrMagnitude { get { return x * x + y * y + z * z; } }
+        public float sqrMagnitude { get { return x * x + y * y + z * z; } }
         internal Vector3 normalized { get { float m = (float)Math.Sqrt(sqrMagnitude); return m > 1e-6f ? this * (1f / m) : zero; } }
         internal static Vector3 Cross(Vector3 a, Vector3 b) { return new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x); }
         internal static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
