@@ -34,7 +34,8 @@ public class Character : MonoBehaviour
     public bool isMove;//움직일수 있는 상태 체크
     public void Update()
     {
-        if (SingletonMono_Destroyable<UIManager>.Instance.isStop)
+        // While a step's tween runs, keys wait like swipes do.
+        if (SingletonMono_Destroyable<UIManager>.Instance.isStop || isMove)
             return;
 
         // Each key checks the limit before moving, so once curMoveCount reaches maxMoveCount every

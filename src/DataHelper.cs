@@ -33,17 +33,17 @@ public class DataHelper {
 	}
 	
 	/// <summary>
-	/// The output buffer is only as long as the input, so the compressed result must fit in no more
-	/// bytes than the UTF-8 source. The filename argument is not read.
+	/// The output buffer leaves room for LZF's worst case, one extra byte for each 32 bytes that do
+	/// not compress, so short or random text is kept too. The filename argument is not read.
 	/// </summary>
 	public static byte[] GetCompressData(string str, string filename) {
 		byte[] srcArray = System.Text.Encoding.UTF8.GetBytes(str);	//양방향 인코딩 방법				
 
 		//압축		
 		Lzf.LZF _LZF = new Lzf.LZF();
-		byte[] compressedBytes = new byte[srcArray.Length];
+		byte[] compressedBytes = new byte[srcArray.Length + srcArray.Length / 32 + 16];
 		
-		int compressedLen = _LZF.Compress(srcArray, srcArray.Length,compressedBytes, srcArray.Length);
+		int compressedLen = _LZF.Compress(srcArray, srcArray.Length,compressedBytes, compressedBytes.Length);
 		
 		byte[] compressedArr = new byte[compressedLen];
 		

@@ -32,9 +32,8 @@ public class JsonHelper {
         settings.TypeHintName = "__type";
         var reader = new JsonReader(_jsondata, settings);
 
-        var jsonObj = reader.Deserialize();
-        // The cast succeeds only if the reader produced exactly a Dictionary<string, T>.
-        results = (Dictionary<string, T>)jsonObj;
+        // The reader converts each value to T.
+        results = reader.Deserialize<Dictionary<string, T>>();
 
         return results;
     }
@@ -44,7 +43,7 @@ public class JsonHelper {
         settings.TypeHintName = "__type";
         var reader = new JsonReader(_jsondata, settings);
 
-        return (T)reader.Deserialize();
+        return reader.Deserialize<T>();
     }
 
     public static string Serialize(object _object, bool _format = true) {

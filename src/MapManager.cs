@@ -160,15 +160,15 @@ public class MapManager : SingletonMono_Destroyable<MapManager>
     }
 
     /// <summary>
-    /// Draws n distinct maps without putting any back, appending to whatever is already in the
-    /// list.
+    /// Draws n distinct maps without putting any back, or every map when there are fewer, appending
+    /// to whatever is already in the list.
     /// </summary>
     public void RenewalRandomMapData(int n)
     {
         List<string> _mapList = new List<string>(_curmapData.mapList);
         var random = new System.Random(DateTime.Now.Second);
         int cnt = _curmapData.mapList.Count;
-        while (_mapList.Count > cnt - n)
+        while (_mapList.Count > 0 && _mapList.Count > cnt - n)
         {
             var idx = random.Next(0, _mapList.Count);
             curMapContextList.Add(_mapList[idx]);

@@ -14,14 +14,17 @@ public class SoundManager : MonoBehaviour
 
                 if (!mInstance)
                 {
-                    // The three audio sources and the listener are added only when the manager
-                    // object is created here.
+                    // The listener is added only when the manager object is created here.
                     mInstance = new GameObject { name = "SoundManager" }.AddComponent(typeof(SoundManager)) as SoundManager;
                     mInstance.gameObject.AddComponent(typeof(AudioListener));
-                    audioSourceBGM = mInstance.gameObject.AddComponent<AudioSource>();
-                    audioSource = mInstance.gameObject.AddComponent<AudioSource>();
-                    audioSourceOneShot = mInstance.gameObject.AddComponent<AudioSource>();
                 }
+            }
+            // The three audio sources are added to the manager in use, also one placed in the scene.
+            if (audioSourceBGM == null)
+            {
+                audioSourceBGM = mInstance.gameObject.AddComponent<AudioSource>();
+                audioSource = mInstance.gameObject.AddComponent<AudioSource>();
+                audioSourceOneShot = mInstance.gameObject.AddComponent<AudioSource>();
             }
             return mInstance;
         }

@@ -31,7 +31,7 @@ public class UIMapEditor : SingletonMono_Destroyable<UIMapEditor>
 
     private int size;
     private int combinationCount;
-    private Dictionary<int, string> hashBlockCheckDic = new Dictionary<int, string>();
+    private Dictionary<string, string> hashBlockCheckDic = new Dictionary<string, string>();
 
     List<char[]> resultList = new List<char[]>();
     /// <summary>
@@ -300,15 +300,13 @@ public class UIMapEditor : SingletonMono_Destroyable<UIMapEditor>
                         heroHesh += "H" + heroX + "" + heroY;
                     }
 
-                    // Keyed only by the string hash, so two different strings with the same hash
-                    // count as one and the second is skipped.
-                    int hash = heroHesh.GetHashCode();
-                    if (hashBlockCheckDic.ContainsKey(hash))
+                    // Keyed by the whole string, so only the same layout and start is skipped.
+                    if (hashBlockCheckDic.ContainsKey(heroHesh))
                         continue;
 
                     // Registered before the search, so this layout and start pair is never
                     // searched twice in one run.
-                    hashBlockCheckDic.Add(hash, strhash);
+                    hashBlockCheckDic.Add(heroHesh, strhash);
 
                     // The recursive search runs to completion and returns Success or Fail, so this
                     // wait loop does not spin.

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Reflection;
 using System.Text;
 using UnityEngine;
@@ -108,7 +109,11 @@ public class Util
         if (collection == null)
             return true;
 
-        return OutOfRange(x * y + y, collection.Count);
+        // x is the row and y the column. A two-dimensional array gives its row length; any other
+        // collection is one row.
+        Array array = collection as Array;
+        int width = array != null && array.Rank == 2 ? array.GetLength(1) : collection.Count;
+        return OutOfRange(y, width) || OutOfRange(x * width + y, collection.Count);
     }
     /// <summary>
     /// 해당 index가 count를 초과하였는지 판단한다.
@@ -382,7 +387,7 @@ public class Util
         // matches all appear, outer ones first.
         foreach (Transform item in target)
         {
-            if (string.Equals(item.name, name))
+            if (item.gameObject.activeSelf && string.Equals(item.name, name))
             {
                 tList.Add(item);
             }
@@ -712,7 +717,7 @@ public class Util
         string _result = ((int)_curve.preWrapMode).ToString() + "/" + ((int)_curve.postWrapMode).ToString();
         foreach (Keyframe _key in _curve.keys)
         {
-            _result += "/" + _key.time + "," + _key.value + "," + _key.inTangent + "," + _key.outTangent + "," + (int)_key.tangentMode;
+            _result += "/" + _key.time.ToString(CultureInfo.InvariantCulture) + "," + _key.value.ToString(CultureInfo.InvariantCulture) + "," + _key.inTangent.ToString(CultureInfo.InvariantCulture) + "," + _key.outTangent.ToString(CultureInfo.InvariantCulture) + "," + (int)_key.tangentMode;
         }
 
         return _result;
@@ -752,10 +757,10 @@ public class Util
                 }
 
                 Keyframe _key = new Keyframe();
-                _key.time = (float)Convert.ToDouble(_keyframeStrs[0]);
-                _key.value = (float)Convert.ToDouble(_keyframeStrs[1]);
-                _key.inTangent = (float)Convert.ToDouble(_keyframeStrs[2]);
-                _key.outTangent = (float)Convert.ToDouble(_keyframeStrs[3]);
+                _key.time = (float)Convert.ToDouble(_keyframeStrs[0], CultureInfo.InvariantCulture);
+                _key.value = (float)Convert.ToDouble(_keyframeStrs[1], CultureInfo.InvariantCulture);
+                _key.inTangent = (float)Convert.ToDouble(_keyframeStrs[2], CultureInfo.InvariantCulture);
+                _key.outTangent = (float)Convert.ToDouble(_keyframeStrs[3], CultureInfo.InvariantCulture);
                 _key.tangentMode = Convert.ToInt32(_keyframeStrs[4]);
 
                 // AddKey rejects a key at a time already in the curve, so only the first such key

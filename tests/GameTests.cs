@@ -21,6 +21,10 @@ public class GameTests
         Assert.Contains("label_BestLevel: 1", screen);
         Assert.Contains("HP: 1 1 1", screen);
         Assert.Contains("  NNN\n  NON\n  NHN\n", screen);
+
+        Scene.Map.curMapContextList.Clear();
+        Scene.Run("click MapManager.RenewalRandomMapData 9961");
+        Assert.Equal("NNNHONNNN", Scene.Map.curMapContextList.Single());
     }
 
     [Fact]
@@ -198,6 +202,11 @@ public class GameTests
         Assert.Contains("Sound: sound_move (muted)", screen);
         Assert.Contains("sound icon: sound_on", Scene.Run("click UIManager.OnSoundClick"));
         Assert.False(Scene.Save.SoundMute);
+
+        Engine.Reset();
+        var placed = new GameObject { name = "SoundManager" }.AddComponent<SoundManager>();
+        SoundManager.Instance.LoadSound();
+        Assert.Same(placed.gameObject, SoundManager.audioSourceOneShot.gameObject);
     }
 
     [Fact]

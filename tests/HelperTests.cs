@@ -39,6 +39,7 @@ public class HelperTests
         Assert.Equal(new object[] { 1, "x" }, ((Dictionary<string, object>)d["b"])["c"]);
         Assert.Throws<InvalidCastException>(() => JsonHelper.DeserializeDictionary("[1]"));
         Assert.Equal("v", JsonHelper.DeserializeDictionary<object>("{\"k\":\"v\"}")["k"]);
+        Assert.Equal(2, JsonHelper.DeserializeDictionary<int>("{\"k\":2}")["k"]);
     }
 
     [Fact]
@@ -75,13 +76,13 @@ public class HelperTests
     }
 
     [Fact]
-    public void CompressionRoundTripsAndGivesEmptyWhenOutputDoesNotFit()
+    public void CompressionRoundTripsLongAndShortText()
     {
         string text = JsonHelper.Serialize(new GameData_Save()) + "ㄱㄴ" + new string('z', 300);
         byte[] packed = DataHelper.GetCompressData(text, "unused");
         Assert.InRange(packed.Length, 1, text.Length / 2);
         Assert.Equal(text, DataHelper.CompressedDataToJSON(packed));
-        Assert.Empty(DataHelper.GetCompressData("abc", null));
+        Assert.Equal("abc", DataHelper.CompressedDataToJSON(DataHelper.GetCompressData("abc", null)));
         Assert.Equal("", DataHelper.CompressedDataToJSON(new byte[0]));
     }
 
@@ -152,8 +153,9 @@ public class HelperTests
         var four = new int[4];
         Assert.True(Util.OutOfRange(0, (int[])null));
         Assert.True(Util.OutOfRange(0, 0, null));
-        Assert.False(Util.OutOfRange(1, 1, four));
-        Assert.True(Util.OutOfRange(1, 2, four));
+        var grid = new int[2, 3];
+        Assert.Equal(new[] { false, false, true, true }, new[] { Util.OutOfRange(1, 0, grid), Util.OutOfRange(1, 2, grid), Util.OutOfRange(0, 3, grid), Util.OutOfRange(2, 0, grid) });
+        Assert.Equal(new[] { false, true }, new[] { Util.OutOfRange(0, 3, four), Util.OutOfRange(1, 0, four) });
         Assert.Equal(new[] { false, true, true, true }, new[] { Util.IsLast(2, four), Util.IsLast(3, four), Util.IsLast(4, four), Util.IsLast(-1, new int[0]) });
         Assert.Equal(new[] { true, true, false }, new[] { Util.IsNullOrEmpty(null), Util.IsNullOrEmpty(new int[0]), Util.IsNullOrEmpty(four) });
         Assert.Equal(new[] { true, true, false, false }, new[] { Util.IsInner(0, 0, 5), Util.IsInner(5, 0, 5), Util.IsInner(6, 0, 5), Util.IsInner(-1, 0, 5) });
@@ -193,7 +195,9 @@ public class HelperTests
     [Fact]
     public void AnimationCurveStringRoundTrip()
     {
-        CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+        var comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+        comma.NumberFormat.NumberDecimalSeparator = ",";
+        CultureInfo.CurrentCulture = comma;
         var curve = new AnimationCurve { preWrapMode = WrapMode.Loop, postWrapMode = WrapMode.PingPong };
         curve.AddKey(new Keyframe { time = 1, value = 2.5f, inTangent = -1, outTangent = .25f, tangentMode = 3 });
         curve.AddKey(new Keyframe());
@@ -205,6 +209,7 @@ public class HelperTests
         Assert.Equal("1/2/0,1,0,0,0/3,4,0,0,1", Util.AnimationCurveToString(c));
         Assert.Empty(Util.StringToAnimationCurve("").keys);
         Assert.Throws<FormatException>(() => Util.StringToAnimationCurve("x/0"));
+        CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
     }
 
     [Fact]

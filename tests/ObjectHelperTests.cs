@@ -61,6 +61,8 @@ public class ObjectHelperTests
         Assert.Equal(new[] { ax.transform, cx.transform, cxx.transform }, Util.FindActiveDownwards(r, "x"));
         Assert.Null(Util.FindActiveDownwards(b.transform, "x"));
         Assert.Empty(Util.FindActiveDownwards(r, "none"));
+        b.name = "x";
+        Assert.Equal(new[] { ax.transform, cx.transform, cxx.transform }, Util.FindActiveDownwards(r, "x"));
 
         var hidden = b.AddComponent<Image>();
         var shown = cxx.AddComponent<Image>();

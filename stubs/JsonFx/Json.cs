@@ -150,6 +150,8 @@ public class JsonReader
 
     public object Deserialize() => Peek() == '\0' ? null : ReadValue();
 
+    public T Deserialize<T>() => (T)ConvertTo(Deserialize(), typeof(T));
+
     private object ReadValue()
     {
         char c = Peek();
